@@ -21,7 +21,7 @@ namespace System.Management
         public IEnumerable<ManagementObject> Get()
         {
             string wmiClass = query.Split(' ').Last();
-            string[] lines = File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("WMI_DATA") ?? ".", wmiClass + ".tsv"));
+            string[] lines = File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("WMI_DATA"), wmiClass + ".tsv"));
             string[] names = lines[0].Split('\t');
             return lines.Skip(1).Select(line => new ManagementObject(names.Zip(line.Split('\t')).ToDictionary(p => p.First, p => (object)p.Second)));
         }
