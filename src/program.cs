@@ -19,7 +19,7 @@ namespace harddiskid
         {
             //Search for all drives
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_DiskDrive");
-            string[] nerihdd = new string[4];
+            string[] serials = new string[4];
             int j = 0;
             foreach (ManagementObject share in searcher.Get())
             {
@@ -28,7 +28,7 @@ namespace harddiskid
                     
                     // Slots fill from index 0 with no gaps, because j only advances on accepted
                     // disks; after slot 3 is stored the loop stops.
-                    nerihdd[j] = Convert.ToString(share["SerialNumber"]).Trim();
+                    serials[j] = Convert.ToString(share["SerialNumber"]).Trim();
                     if (j == 3)
                     {
                         break;
@@ -37,19 +37,19 @@ namespace harddiskid
                 }
             }
             // When no disk qualifies, nothing is written.
-            if (nerihdd[0] == null)
+            if (serials[0] == null)
             {
 
             }
             else
             {
-                string[] uwdd = new string[4];
+                string[] hashes = new string[4];
                 int i = 0;
-                for (int k = 0; k < nerihdd.Length; k++)
+                for (int k = 0; k < serials.Length; k++)
                 {
-                    if (nerihdd[k] != null)
+                    if (serials[k] != null)
                     {
-                        uwdd[k] = MD5("-top" + nerihdd[k] + "render-");
+                        hashes[k] = MD5("-top" + serials[k] + "render-");
                         i = i + 1;
                     }
                     else
@@ -57,10 +57,10 @@ namespace harddiskid
                         // Here k is at least 1, because slot 0 is always filled. For example, two
                         // disks make slots 2 and 3 chained hashes, and the identifier ends with
                         // "2".
-                        uwdd[k] = MD5("-top" + uwdd[k-1] + "render-");
+                        hashes[k] = MD5("-top" + hashes[k-1] + "render-");
                     }
                 }
-                string hwid = uwdd[0] + uwdd[1] + uwdd[2] + uwdd[3] + i;
+                string hwid = hashes[0] + hashes[1] + hashes[2] + hashes[3] + i;
                 string tempFilePath = @"c:\windows\temp\id1.txt";
                 File.WriteAllText(tempFilePath, hwid);
                 System.Environment.Exit(0);
