@@ -21,14 +21,14 @@ namespace harddiskid
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_DiskDrive");
             string[] serials = new string[4];
             int j = 0;
-            foreach (ManagementObject share in searcher.Get())
+            foreach (ManagementObject drive in searcher.Get())
             {
-                if (Convert.ToString(share["InterfaceType"]) != "USB" && Convert.ToString(share["InterfaceType"]) != "" && Convert.ToString(share["SerialNumber"]).Trim() != "")
+                if (Convert.ToString(drive["InterfaceType"]) != "USB" && Convert.ToString(drive["InterfaceType"]) != "" && Convert.ToString(drive["SerialNumber"]).Trim() != "")
                 {
                     
                     // Slots fill from index 0 with no gaps, because j only advances on accepted
                     // disks; after slot 3 is stored the loop stops.
-                    serials[j] = Convert.ToString(share["SerialNumber"]).Trim();
+                    serials[j] = Convert.ToString(drive["SerialNumber"]).Trim();
                     if (j == 3)
                     {
                         break;
@@ -44,13 +44,13 @@ namespace harddiskid
             else
             {
                 string[] hashes = new string[4];
-                int i = 0;
+                int diskCount = 0;
                 for (int k = 0; k < serials.Length; k++)
                 {
                     if (serials[k] != null)
                     {
                         hashes[k] = MD5("-top" + serials[k] + "render-");
-                        i = i + 1;
+                        diskCount = diskCount + 1;
                     }
                     else
                     {
@@ -60,7 +60,7 @@ namespace harddiskid
                         hashes[k] = MD5("-top" + hashes[k-1] + "render-");
                     }
                 }
-                string hwid = hashes[0] + hashes[1] + hashes[2] + hashes[3] + i;
+                string hwid = hashes[0] + hashes[1] + hashes[2] + hashes[3] + diskCount;
                 string tempFilePath = @"c:\windows\temp\id1.txt";
                 File.WriteAllText(tempFilePath, hwid);
                 System.Environment.Exit(0);
